@@ -797,7 +797,6 @@ public class WdkFileInfo
             di.Attributes = FileAttributes.Hidden | FileAttributes.Directory;
         }
 
-        // IntPtr.ToString gives decimal, yet handleDrop parses the Outlook handle as base 16.
         DirectoryInfo ffh = Directory.CreateDirectory(DropTempPath + "\\" + Type + "_" + HandleID);
         
         return ffh.FullName;
@@ -895,9 +894,8 @@ public class WdkFileInfo
         {
             DnDLogger.getLogger().info("handleDrop()_drop target is Outlook");
 
-            // Parses the handle as hexadecimal; Convert.ToInt32 throws on a value that is not
-            // valid hex or overflows 32 bits.
-            IntPtr ptr = new IntPtr(Convert.ToInt32(handleId, 16));
+            // The handle is the window handle in decimal, as getTargetPath returned it.
+            IntPtr ptr = new IntPtr(Convert.ToInt32(handleId));
             SetForegroundWindow(ptr);
 
             Microsoft.Office.Interop.Outlook.Application oApp = (Microsoft.Office.Interop.Outlook.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new System.Guid("0006F03A-0000-0000-C000-000000000046")));
