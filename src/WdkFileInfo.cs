@@ -101,8 +101,8 @@ public class WdkFileInfo
 
     /// <summary>
     /// Saves each mail selected in Outlook as .msg under %TEMP%\.wdkTemp\&lt;n&gt;, with n the
-    /// 1-based selection index, and returns their names and paths as JSON. Any failure yields a
-    /// partial or empty string.
+    /// 1-based selection index, and returns their names and paths as JSON, or "Exception :..." when
+    /// a step fails.
     /// </summary>
     public static String mailInfo()
     {
@@ -153,8 +153,8 @@ public class WdkFileInfo
                     str.Append(Environment.NewLine);
                 }
 
-                // Every selected item is cast to MailItem; a meeting or other item throws and ends
-                // the list early, leaving it without its closing bracket.
+                // Every selected item is cast to MailItem; a meeting or other item throws and the
+                // call returns the exception.
                 selectedMail = (Microsoft.Office.Interop.Outlook.MailItem)outlookApp.ActiveExplorer().Selection[i];
 
                 String fileNameToSave = "";
@@ -197,8 +197,9 @@ public class WdkFileInfo
             str.Append("]");
 
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
+            return "Exception :" + e;
         }
 
         DnDLogger.getLogger().info("mailInfo() : Returning the details to Native" + str.ToString());
@@ -682,6 +683,10 @@ public class WdkFileInfo
                     catch (System.Exception e)
                     {
                         DnDLogger.getLogger().error("Exception dropping to Explorer " + e, e);
+
+                        Variables.DropTargetPath = "NOTAVALIDWDKDROP";
+                        Variables.WindowHandle = "NOTAVALIDWDKDROP";
+                        Variables.ProcessType = "NOTAVALIDWDKDROP";
                     }
 
 

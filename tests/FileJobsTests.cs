@@ -26,6 +26,12 @@ public class FileJobsTests : IDisposable
     }
 
     [Fact]
+    public void mailInfoWithoutOutlookReportsTheException()
+    {
+        Assert.StartsWith("Exception :", desktop.call("mailInfo"));
+    }
+
+    [Fact]
     public void createTempDropDirEmptiesTheLastDropFolder()
     {
         String first = desktop.call("createTempDropDir", "EXPLORER", "6699");

@@ -48,7 +48,8 @@ public class TargetPathTests : IDisposable
     [Fact]
     public void markerNowhereIsNoValidDrop()
     {
-        desktop.windows(new Object[] { 11, desktop.start("explorer"), 0, 0, 10000, 10000, desktop.path("A") });
+        int explorer = desktop.start("explorer");
+        desktop.windows(new Object[] { 11, explorer, 0, 0, 10000, 10000, desktop.path("A") });
         desktop.file("A", "other.tmp");
         desktop.file("temp", "chrome_drag1", "dragged.txt");
         desktop.file("temp", "kept", "kept.txt");
@@ -56,6 +57,9 @@ public class TargetPathTests : IDisposable
         Assert.Equal(target("NOTAVALIDWDKDROP", "NOTAVALIDWDKDROP", "NOTAVALIDWDKDROP"), desktop.call("getTargetPath", URL));
         Assert.False(Directory.Exists(desktop.path("temp", "chrome_drag1")));
         Assert.True(File.Exists(desktop.path("temp", "kept", "kept.txt")));
+
+        desktop.windows(new Object[] { 11, explorer, 0, 0, 10000, 10000, desktop.path("gone") });
+        Assert.Equal(target("NOTAVALIDWDKDROP", "NOTAVALIDWDKDROP", "NOTAVALIDWDKDROP"), desktop.call("getTargetPath", URL));
     }
 
     [Fact]
