@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Xunit;
+
+// One test at a time: a copy of sleep is started right after it is written, and a process
+// forked meanwhile by another test would keep it open for writing, so it could not start.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// A folder of a test's own, its HOME, with TEMP and the stand-in desktop file in it, and the
