@@ -10,7 +10,7 @@ using RENRILIO.Webtop;
 class GetHandle : IMouse
 {
 
-    public MouseInput.CallbackRetrun MouseCallback(WindowsHookHelper.MouseMessages message, Point pt)
+    public MouseInput.CallbackReturn MouseCallback(WindowsHookHelper.MouseMessages message, Point pt)
     {
         switch (message)
         {
@@ -62,7 +62,7 @@ class GetHandle : IMouse
 
         // CONTINUE is returned for every event, so the mouse input still reaches the other
         // windows.
-        return MouseInput.CallbackRetrun.CONTINUE;
+        return MouseInput.CallbackReturn.CONTINUE;
     }
 
 }

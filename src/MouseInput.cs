@@ -6,7 +6,7 @@ namespace HookInput.Mouse
 {
     public interface IMouse
     {
-        MouseInput.CallbackRetrun MouseCallback(WindowsHookHelper.MouseMessages message, Point pt);
+        MouseInput.CallbackReturn MouseCallback(WindowsHookHelper.MouseMessages message, Point pt);
     }
 
     /// <summary>
@@ -15,7 +15,7 @@ namespace HookInput.Mouse
     /// </summary>
     public class MouseInput
     {
-        public enum CallbackRetrun
+        public enum CallbackReturn
         {
             CONTINUE
         }
@@ -46,7 +46,7 @@ namespace HookInput.Mouse
         private IntPtr hookCallback(int nCode, IntPtr wParam, IntPtr lParam)
         {
             // lParam points to an MSLLHOOKSTRUCT, whose first member is the pointer's POINT.
-            if (nCode >= 0 && mouse.MouseCallback((WindowsHookHelper.MouseMessages)(int)wParam, new Point(Marshal.ReadInt32(lParam), Marshal.ReadInt32(lParam, 4))) != CallbackRetrun.CONTINUE)
+            if (nCode >= 0 && mouse.MouseCallback((WindowsHookHelper.MouseMessages)(int)wParam, new Point(Marshal.ReadInt32(lParam), Marshal.ReadInt32(lParam, 4))) != CallbackReturn.CONTINUE)
             {
                 return new IntPtr(1);
             }
