@@ -44,7 +44,7 @@ public class WdkFileInfo
     public static String fileInfo()
     {
         String displayName = null;
-        String fileList = "";
+        String fileName = "";
         int i = 0;  
         StringBuilder str;
         
@@ -73,13 +73,13 @@ public class WdkFileInfo
                         str.Append(Environment.NewLine);
                     }
 
-                    fileList = Path.GetFileName(item.Path);
+                    fileName = Path.GetFileName(item.Path);
                     File.GetLastWriteTimeUtc(item.Path);
                     
                     str.Append("{");
                     str.Append(Environment.NewLine);
 
-                    str.Append("\"name\" : \"" + HttpUtility.UrlEncode(fileList) + "\",");
+                    str.Append("\"name\" : \"" + HttpUtility.UrlEncode(fileName) + "\",");
                     str.Append(Environment.NewLine);
                     str.Append("\"path\" : \"" + HttpUtility.UrlEncode(item.Path.Replace('\\', '/')) + "\"");
                     str.Append(Environment.NewLine);
@@ -238,7 +238,7 @@ public class WdkFileInfo
         
         String DesktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
         
-        int retyCount = 0;
+        int retryCount = 0;
         IntPtr ptr = new IntPtr();
         // GetProcessById throws for an id that no longer exists, so the null check below never
         // sees a null from this call.
@@ -344,13 +344,13 @@ public class WdkFileInfo
                                   // forward loop would skip the item after each delete.
                                   for (int j = attachmentCount; j >= 1; j--)
                                   {
-                                      Attachment A = mailItem.Attachments[j];
+                                      Attachment attachment = mailItem.Attachments[j];
 
                                       // The drop also attached the marker file itself; only
                                       // attachments whose display name equals it are removed.
-                                      if (A.DisplayName == TempFileName)
+                                      if (attachment.DisplayName == TempFileName)
                                       {
-                                          A.Delete();
+                                          attachment.Delete();
                                       }
                                   }
 
@@ -417,11 +417,11 @@ public class WdkFileInfo
                                           int attachmentCount = mailItem.Attachments.Count;
                                           for (int j = attachmentCount; j >= 1; j--)
                                           {
-                                              Attachment A = mailItem.Attachments[j];
+                                              Attachment attachment = mailItem.Attachments[j];
 
-                                              if (A.DisplayName == TempFileName)
+                                              if (attachment.DisplayName == TempFileName)
                                               {
-                                                  A.Delete();
+                                                  attachment.Delete();
                                               }
                                           }
 
@@ -454,9 +454,9 @@ public class WdkFileInfo
                 // Up to five tries, 100 ms apart, to get a foreground window that does not belong
                 // to chrome, since the browser may still hold focus just after the drop. If all
                 // five return chrome, proc stays chrome and the drop is rejected below.
-                while (retyCount < 5)
+                while (retryCount < 5)
                 {
-                    retyCount++;
+                    retryCount++;
 
                     ptr = GetForegroundWindow();
 
@@ -802,9 +802,9 @@ public class WdkFileInfo
             di.Attributes = FileAttributes.Hidden | FileAttributes.Directory;
         }
 
-        DirectoryInfo ffh = Directory.CreateDirectory(DropTempPath + "\\" + Type + "_" + HandleID);
+        DirectoryInfo dropDir = Directory.CreateDirectory(DropTempPath + "\\" + Type + "_" + HandleID);
         
-        return ffh.FullName;
+        return dropDir.FullName;
 
     }
 
