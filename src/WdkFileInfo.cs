@@ -160,7 +160,7 @@ public class WdkFileInfo
                 String fileNameToSave = "";
                 if (selectedMail.Subject != null)
                 {
-                      fileNameToSave = selectedMail.Subject.ToString();
+                      fileNameToSave = selectedMail.Subject;
                 }
                 else
                 {
@@ -247,7 +247,6 @@ public class WdkFileInfo
         System.Diagnostics.Process proc = new System.Diagnostics.Process();
         
         
-        Cursor cursorTest = new Cursor(Cursor.Current.Handle);
         Point pt;
         pt = Cursor.Position;
         
